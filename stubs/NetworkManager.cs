@@ -1,0 +1,132 @@
+// Stand-in for Netcode for GameObjects' NetworkManager: host and clients meet over TCP, and each
+// process runs its own copy of the game, with no replication.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Unity.Netcode.Transports.UTP;
+using UnityEngine;
+
+namespace Unity.Netcode
+{
+    public class NetworkManager : MonoBehaviour
+    {
+        private readonly List<TcpClient> sockets = new List<TcpClient>();
+        private TcpListener listener;
+        private ulong nextClientId;
+
+        public NetworkConfig NetworkConfig = new NetworkConfig();
+        public readonly Dictionary<ulong, NetworkClient> ConnectedClients = new Dictionary<ulong, NetworkClient>();
+
+        public event Action<ulong> OnClientConnectedCallback;
+        public event Action<ulong> OnClientDisconnectCallback;
+
+        public static NetworkManager Singleton { get; private set; }
+
+        public bool IsListening { get; private set; }
+
+        public bool IsServer { get; private set; }
+
+        public bool IsClient { get; private set; }
+
+        public ulong LocalClientId { get; private set; }
+
+        private UnityTransport.ConnectionAddressData Connection
+        {
+            get { return GetComponent<UnityTransport>().ConnectionData; }
+        }
+
+        private void Awake()
+        {
+            Singleton = this;
+        }
+
+        // The host is the server and client 0; a port in use throws.
+        public bool StartHost()
+        {
+            listener = new TcpListener(IPAddress.Parse(Connection.Address), Connection.Port);
+            listener.Start();
+            IsListening = IsServer = IsClient = true;
+            LocalClientId = 0;
+            nextClientId = 1;
+            Accept(listener);
+            AddClient(0);
+            return true;
+        }
+
+        // Each client that connects is sent its id as a line.
+        private async void Accept(TcpListener server)
+        {
+            while (true)
+            {
+                TcpClient socket;
+                try
+                {
+                    socket = await server.AcceptTcpClientAsync();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                sockets.Add(socket);
+                ulong clientId = nextClientId++;
+                socket.GetStream().Write(Encoding.ASCII.GetBytes(clientId + "\n"));
+                AddClient(clientId);
+            }
+        }
+
+        public bool StartClient()
+        {
+            var socket = new TcpClient();
+            sockets.Add(socket);
+            IsListening = IsClient = true;
+            Join(socket, Connection);
+            return true;
+        }
+
+        private async void Join(TcpClient socket, UnityTransport.ConnectionAddressData connection)
+        {
+            try
+            {
+                await socket.ConnectAsync(connection.Address, connection.Port);
+                LocalClientId = ulong.Parse(await new StreamReader(socket.GetStream()).ReadLineAsync());
+            }
+            catch (Exception)
+            {
+                if (IsClient)
+                {
+                    OnClientDisconnectCallback?.Invoke(LocalClientId);
+                }
+                return;
+            }
+            AddClient(LocalClientId);
+        }
+
+        private void AddClient(ulong clientId)
+        {
+            var player = Instantiate(NetworkConfig.PlayerPrefab).GetComponent<NetworkObject>();
+            ConnectedClients[clientId] = new NetworkClient { PlayerObject = player };
+            player.SpawnAsPlayerObject(clientId);
+            OnClientConnectedCallback?.Invoke(clientId);
+        }
+
+        public void Shutdown(bool discardMessageQueue = false)
+        {
+            listener?.Stop();
+            foreach (TcpClient socket in sockets)
+            {
+                socket.Close();
+            }
+            sockets.Clear();
+            IsListening = IsServer = IsClient = false;
+        }
+
+        internal override void Kill()
+        {
+            Shutdown();
+            base.Kill();
+        }
+    }
+}

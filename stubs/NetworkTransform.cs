@@ -1,0 +1,30 @@
+// Stand-in for Netcode for GameObjects' NetworkTransform and NetworkAnimator: who may commit
+// changes, nothing is sent.
+namespace Unity.Netcode.Components
+{
+    public class NetworkTransform : NetworkBehaviour
+    {
+        public bool CanCommitToTransform
+        {
+            get { return OnIsServerAuthoritative() ? IsServer : IsOwner; }
+        }
+
+        protected virtual bool OnIsServerAuthoritative()
+        {
+            return true;
+        }
+    }
+
+    public class NetworkAnimator : NetworkBehaviour
+    {
+        public bool CanCommitToAnimator
+        {
+            get { return OnIsServerAuthoritative() ? IsServer : IsOwner; }
+        }
+
+        protected virtual bool OnIsServerAuthoritative()
+        {
+            return true;
+        }
+    }
+}

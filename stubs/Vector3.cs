@@ -1,0 +1,40 @@
+// Stand-in for the Unity engine's Vector3 and Quaternion: translation only.
+namespace UnityEngine
+{
+    public struct Vector3
+    {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public static Vector3 zero
+        {
+            get { return default; }
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        }
+
+        public static Vector3 operator -(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        }
+    }
+
+    public struct Quaternion
+    {
+        public static Quaternion identity
+        {
+            get { return default; }
+        }
+    }
+}
