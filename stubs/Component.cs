@@ -7,10 +7,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
 
-        public Transform transform
-        {
-            get { return gameObject.transform; }
-        }
+        public Transform transform => gameObject.transform;
 
         public override string name
         {

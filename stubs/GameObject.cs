@@ -22,10 +22,7 @@ namespace UnityEngine
 
         public bool activeSelf { get; private set; } = true;
 
-        public bool activeInHierarchy
-        {
-            get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
+        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {

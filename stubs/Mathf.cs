@@ -32,15 +32,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime
-        {
-            get { return 0.02f; }
-        }
+        public static float deltaTime => 0.02f;
 
-        public static float fixedDeltaTime
-        {
-            get { return 0.02f; }
-        }
+        public static float fixedDeltaTime => 0.02f;
     }
 
     public struct Color

@@ -7,21 +7,12 @@ namespace Unity.Netcode
 {
     public abstract class NetworkBehaviour : MonoBehaviour
     {
-        public NetworkObject NetworkObject
-        {
-            get { return GetComponent<NetworkObject>(); }
-        }
+        public NetworkObject NetworkObject => GetComponent<NetworkObject>();
 
         // Spawned and owned by the local client.
-        public bool IsOwner
-        {
-            get { return NetworkObject is { IsSpawned: true } networkObject && networkObject.OwnerClientId == NetworkManager.Singleton.LocalClientId; }
-        }
+        public bool IsOwner => NetworkObject is { IsSpawned: true } networkObject && networkObject.OwnerClientId == NetworkManager.Singleton.LocalClientId;
 
-        public bool IsServer
-        {
-            get { return NetworkManager.Singleton.IsServer; }
-        }
+        public bool IsServer => NetworkManager.Singleton.IsServer;
 
         public virtual void OnNetworkSpawn()
         {

@@ -33,10 +33,7 @@ namespace Unity.Netcode
 
         public ulong LocalClientId { get; private set; }
 
-        private UnityTransport.ConnectionAddressData Connection
-        {
-            get { return GetComponent<UnityTransport>().ConnectionData; }
-        }
+        private UnityTransport.ConnectionAddressData Connection => GetComponent<UnityTransport>().ConnectionData;
 
         private void Awake()
         {

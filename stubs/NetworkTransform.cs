@@ -4,10 +4,7 @@ namespace Unity.Netcode.Components
 {
     public class NetworkTransform : NetworkBehaviour
     {
-        public bool CanCommitToTransform
-        {
-            get { return OnIsServerAuthoritative() ? IsServer : IsOwner; }
-        }
+        public bool CanCommitToTransform => OnIsServerAuthoritative() ? IsServer : IsOwner;
 
         protected virtual bool OnIsServerAuthoritative()
         {
@@ -17,10 +14,7 @@ namespace Unity.Netcode.Components
 
     public class NetworkAnimator : NetworkBehaviour
     {
-        public bool CanCommitToAnimator
-        {
-            get { return OnIsServerAuthoritative() ? IsServer : IsOwner; }
-        }
+        public bool CanCommitToAnimator => OnIsServerAuthoritative() ? IsServer : IsOwner;
 
         protected virtual bool OnIsServerAuthoritative()
         {

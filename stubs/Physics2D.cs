@@ -3,10 +3,7 @@ namespace UnityEngine
 {
     public class Rigidbody2D : Component
     {
-        public Vector2 position
-        {
-            get { return transform.position; }
-        }
+        public Vector2 position => transform.position;
 
         public void MovePosition(Vector2 position)
         {

@@ -18,15 +18,9 @@ namespace UnityEngine
             set { localPosition = parent == null ? value : value - parent.position; }
         }
 
-        public Transform root
-        {
-            get { return parent == null ? this : parent.root; }
-        }
+        public Transform root => parent == null ? this : parent.root;
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
+        public int childCount => children.Count;
 
         public void SetParent(Transform newParent)
         {

@@ -14,20 +14,11 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public float sqrMagnitude
-        {
-            get { return x * x + y * y; }
-        }
+        public float sqrMagnitude => x * x + y * y;
 
-        public float magnitude
-        {
-            get { return MathF.Sqrt(sqrMagnitude); }
-        }
+        public float magnitude => MathF.Sqrt(sqrMagnitude);
 
-        public Vector2 normalized
-        {
-            get { return magnitude > 1e-5f ? this * (1 / magnitude) : default; }
-        }
+        public Vector2 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : default;
 
         public static Vector2 operator +(Vector2 a, Vector2 b)
         {

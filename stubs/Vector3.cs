@@ -14,10 +14,7 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero
-        {
-            get { return default; }
-        }
+        public static Vector3 zero => default;
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
         {
@@ -32,9 +29,6 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public static Quaternion identity
-        {
-            get { return default; }
-        }
+        public static Quaternion identity => default;
     }
 }
