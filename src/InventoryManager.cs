@@ -304,6 +304,7 @@ public class InventoryManager : MonoBehaviour
 
         Item itemData = sourceItem.item;
         int amountToTransfer = sourceItem.quantity;
+        sourceSlot.slotData.itemData = null;
         sourceSlot.slotData.quantity -= amountToTransfer;
         sourceItem.quantity -= amountToTransfer;
 
@@ -445,7 +446,7 @@ public class InventoryManager : MonoBehaviour
         if (scrollDelta != 0)
         {
             int newIndex = selectedSlot + (scrollDelta > 0 ? 1 : -1);
-            if (newIndex >= 8) newIndex = 0;
+            if (newIndex > 8) newIndex = 0;
             else if (newIndex < 0) newIndex = 8;
             ChangeSelectedSlot(newIndex);
         }

@@ -50,14 +50,18 @@ public class InventorySlot : MonoBehaviour, IDropHandler, IPointerClickHandler
     }
     public void OnDrop(PointerEventData eventData)
     {
-        // Accepts a drag only into an empty slot. It records the item and tells it where to settle
-        // through parentAfterDrag.
+        // Accepts a drag only into an empty slot. It clears the slot the item came from, records the
+        // item and tells it where to settle through parentAfterDrag.
         if (transform.childCount == 0)
         {
             InventoryItem item = eventData.pointerDrag.GetComponent<InventoryItem>();
             if (item != null)
             {
-                
+                // Only a left drag of an item that is not held takes it out of its slot.
+                if (!item.IsHolding && eventData.button != PointerEventData.InputButton.Right)
+                {
+                    item.parentAfterDrag.GetComponent<InventorySlot>().ClearSlot();
+                }
                 slotData.itemData = item.item;
                 slotData.quantity = item.quantity;
                 item.parentAfterDrag = transform;
