@@ -6,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using Unity.Netcode.Transports.UTP;
 using UnityEngine;
 
@@ -15,7 +16,6 @@ namespace Unity.Netcode
     {
         private readonly List<TcpClient> sockets = new List<TcpClient>();
         private TcpListener listener;
-        private ulong nextClientId;
 
         public NetworkConfig NetworkConfig = new NetworkConfig();
         public readonly Dictionary<ulong, NetworkClient> ConnectedClients = new Dictionary<ulong, NetworkClient>();
@@ -47,30 +47,33 @@ namespace Unity.Netcode
             listener.Start();
             IsListening = IsServer = IsClient = true;
             LocalClientId = 0;
-            nextClientId = 1;
-            Accept(listener);
+            Accept(listener, SynchronizationContext.Current);
             AddClient(0);
             return true;
         }
 
-        // Each client that connects is sent its id as a line.
-        private async void Accept(TcpListener server)
+        // Each client that connects is sent its id at once; the engine takes it in at its next frame.
+        private async void Accept(TcpListener server, SynchronizationContext engine)
         {
+            ulong nextClientId = 1;
             while (true)
             {
                 TcpClient socket;
                 try
                 {
-                    socket = await server.AcceptTcpClientAsync();
+                    socket = await server.AcceptTcpClientAsync().ConfigureAwait(false);
                 }
                 catch (Exception)
                 {
                     return;
                 }
-                sockets.Add(socket);
                 ulong clientId = nextClientId++;
-                socket.GetStream().Write(Encoding.ASCII.GetBytes(clientId + "\n"));
-                AddClient(clientId);
+                socket.Client.Send(Encoding.ASCII.GetBytes(clientId + "\n"), SocketFlags.None, out SocketError _);
+                engine.Post(_ =>
+                {
+                    sockets.Add(socket);
+                    AddClient(clientId);
+                }, null);
             }
         }
 

@@ -1,0 +1,71 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Unity.Netcode;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class NetworkTests
+{
+    private static bool ButtonsUsable(Game game)
+    {
+        return game.launcher.hostButton.interactable && game.launcher.clientButton.interactable;
+    }
+
+    [Fact]
+    public void ClientReachesAHostAndOwnsItsPlayer()
+    {
+        var host = new TcpListener(IPAddress.Loopback, GameTests.FreePort());
+        host.Start();
+        var game = new Game();
+        game.launcher.port = (ushort)((IPEndPoint)host.LocalEndpoint).Port;
+        game.Run("client 127.0.0.1");
+        using TcpClient socket = host.AcceptTcpClient();
+        socket.GetStream().Write("1\n"u8);
+        Assert.StartsWith("Status: Connected! ClientID: 1\n", game.Run("wait 10"));
+        var player = Assert.Single(Object.FindObjectsOfType<PlayerController>());
+        Assert.True(player.IsOwner);
+        Assert.Equal(1ul, player.NetworkObject.OwnerClientId);
+        Assert.NotNull(game.Manager);
+        host.Stop();
+    }
+
+    [Fact]
+    public void HostShowsAClientsPlayerThatItDoesNotControl()
+    {
+        var game = GameTests.Host();
+        using var socket = new TcpClient("127.0.0.1", game.launcher.port);
+        Assert.Equal("1", new StreamReader(socket.GetStream()).ReadLine());
+        game.Run("wait 5");
+        var remote = Object.FindObjectsOfType<PlayerController>().Single(player => player.NetworkObject.OwnerClientId == 1);
+        Assert.False(remote.IsOwner);
+        Assert.False(remote.GetComponent<PlayerMovement>().enabled);
+        Assert.False(remote.GetComponent<ClientNetworkTransform>().CanCommitToTransform);
+        Assert.True(NetworkManager.Singleton.ConnectedClients[0].PlayerObject.GetComponent<ClientNetworkTransform>().CanCommitToTransform);
+    }
+
+    [Fact]
+    public void ClientGivesUpAfterThreeSecondsWhereNoHostListens()
+    {
+        var game = new Game();
+        game.launcher.port = GameTests.FreePort();
+        game.Run("client 127.0.0.1");
+        Assert.DoesNotContain("Failed", game.Run("wait 140"));
+        Assert.StartsWith("Status: Failed to connect to host.\n", game.Run("wait 10"));
+        Assert.True(ButtonsUsable(game));
+        Assert.False(NetworkManager.Singleton.IsClient);
+    }
+
+    [Fact]
+    public void SecondHostOnAPortInUseFails()
+    {
+        var other = new TcpListener(IPAddress.Loopback, GameTests.FreePort());
+        other.Start();
+        var game = new Game();
+        game.launcher.port = (ushort)((IPEndPoint)other.LocalEndpoint).Port;
+        Assert.StartsWith("Status: Failed to start host: ", game.Run("host"));
+        Assert.True(ButtonsUsable(game));
+        other.Stop();
+    }
+}
