@@ -183,22 +183,28 @@ public class Game
         return View();
     }
 
-    private InventoryItem ItemIn(int index)
+    private static InventoryItem ItemIn(InventorySlot slot)
     {
-        return Manager.InventorySlots[index].transform.Cast<Transform>().FirstOrDefault()?.GetComponent<InventoryItem>();
+        return slot.transform.Cast<Transform>().FirstOrDefault()?.GetComponent<InventoryItem>();
     }
 
     // A slot's item where it has one, else the slot.
     private GameObject SlotTarget(string index)
     {
-        InventoryItem item = ItemIn(int.Parse(index));
-        return item != null ? item.gameObject : Manager.InventorySlots[int.Parse(index)].gameObject;
+        InventorySlot slot = Manager.InventorySlots[int.Parse(index)];
+        InventoryItem item = ItemIn(slot);
+        return item != null ? item.gameObject : slot.gameObject;
+    }
+
+    public string Slot(int index)
+    {
+        return Shown(Manager.InventorySlots[index]);
     }
 
     // What a slot shows: its item's sprite and count, or - where it is empty.
-    public string Slot(int index)
+    private static string Shown(InventorySlot slot)
     {
-        InventoryItem item = ItemIn(index);
+        InventoryItem item = ItemIn(slot);
         return item != null ? Shown(item) : "-";
     }
 
@@ -220,7 +226,7 @@ public class Game
         if (manager != null)
         {
             int highlighted = Highlighted;
-            var slots = Enumerable.Range(0, manager.InventorySlots.Length).Select(i => i + ":" + Slot(i) + (i == highlighted ? "*" : ""));
+            var slots = manager.InventorySlots.Select((slot, i) => i + ":" + Shown(slot) + (i == highlighted ? "*" : ""));
             view.AppendLine("Slots: " + string.Join(" ", slots));
             view.AppendLine("Main: " + (manager.mainParent.gameObject.activeSelf ? "open" : "closed"));
             view.AppendLine("Held: " + (manager.heldItem ? Shown(manager.heldItem) : "nothing"));

@@ -8,19 +8,19 @@ using Object = UnityEngine.Object;
 
 public class GameTests
 {
-    internal static ushort FreePort()
+    // Listens on a free loopback port and points the game's launcher at it.
+    internal static TcpListener Listen(Game game)
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        var port = (ushort)((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
+        game.launcher.port = (ushort)((IPEndPoint)listener.LocalEndpoint).Port;
+        return listener;
     }
 
     internal static Game Host()
     {
         var game = new Game();
-        game.launcher.port = FreePort();
+        Listen(game).Stop();
         game.Run("host");
         return game;
     }
@@ -41,7 +41,7 @@ public class GameTests
     public void HostStartsWithAnOwnedPlayerAndItsInventory()
     {
         var game = new Game();
-        game.launcher.port = FreePort();
+        Listen(game).Stop();
         Assert.StartsWith($"Status: Started as Host on port {game.launcher.port}\n", game.Run("host"));
         Assert.True(Player().IsOwner);
         Assert.Equal(0ul, Player().NetworkObject.OwnerClientId);

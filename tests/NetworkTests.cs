@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using Unity.Netcode;
 using Xunit;
@@ -16,10 +15,8 @@ public class NetworkTests
     [Fact]
     public void ClientReachesAHostAndOwnsItsPlayer()
     {
-        var host = new TcpListener(IPAddress.Loopback, GameTests.FreePort());
-        host.Start();
         var game = new Game();
-        game.launcher.port = (ushort)((IPEndPoint)host.LocalEndpoint).Port;
+        TcpListener host = GameTests.Listen(game);
         game.Run("client 127.0.0.1");
         using TcpClient socket = host.AcceptTcpClient();
         socket.GetStream().Write("1\n"u8);
@@ -49,7 +46,7 @@ public class NetworkTests
     public void ClientGivesUpAfterThreeSecondsWhereNoHostListens()
     {
         var game = new Game();
-        game.launcher.port = GameTests.FreePort();
+        GameTests.Listen(game).Stop();
         game.Run("client 127.0.0.1");
         Assert.DoesNotContain("Failed", game.Run("wait 140"));
         Assert.StartsWith("Status: Failed to connect to host.\n", game.Run("wait 10"));
@@ -60,10 +57,8 @@ public class NetworkTests
     [Fact]
     public void SecondHostOnAPortInUseFails()
     {
-        var other = new TcpListener(IPAddress.Loopback, GameTests.FreePort());
-        other.Start();
         var game = new Game();
-        game.launcher.port = (ushort)((IPEndPoint)other.LocalEndpoint).Port;
+        TcpListener other = GameTests.Listen(game);
         Assert.StartsWith("Status: Failed to start host: ", game.Run("host"));
         Assert.True(ButtonsUsable(game));
         other.Stop();

@@ -2,22 +2,17 @@ using Xunit;
 
 public class SlipTests
 {
-    [Fact]
-    public void PickingUpAStackEmptiesItsSlotForAdd()
+    // A left-click pick-up placed elsewhere, and a drag, each leave their slot free for Add.
+    [Theory]
+    [InlineData("key E", "click 0", "click 9")]
+    [InlineData("drag 0 5")]
+    public void MovingAStackEmptiesItsSlotForAdd(params string[] commands)
     {
         var game = GameTests.Host();
-        game.Run("key E");
-        game.Run("click 0");
-        game.Run("click 9");
-        game.Manager.Add(game.wood, 1);
-        Assert.Equal("wood 1", game.Slot(0));
-    }
-
-    [Fact]
-    public void DraggingAStackEmptiesItsSlotForAdd()
-    {
-        var game = GameTests.Host();
-        game.Run("drag 0 5");
+        foreach (string command in commands)
+        {
+            game.Run(command);
+        }
         game.Manager.Add(game.wood, 1);
         Assert.Equal("wood 1", game.Slot(0));
     }
