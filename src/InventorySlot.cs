@@ -17,12 +17,13 @@ public class InventorySlot : MonoBehaviour, IDropHandler, IPointerClickHandler
     private InventoryManager InventoryManager;
     void Awake()
     {
-        // The deselected colour is applied only when the image was assigned in the Inspector.
+        // An image not assigned in the Inspector is taken from this object; either way it starts
+        // deselected.
         if (image == null)
         {
             Debug.Log(name);
             image = GetComponent<Image>();
-            
+            image.color = notSelected;
         }
         else
         {

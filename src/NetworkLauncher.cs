@@ -49,7 +49,8 @@ public class NetworkLauncher : MonoBehaviour
 
             if (!NetworkManager.Singleton.IsListening)
             {
-                NetworkManager.Singleton.StartHost();
+                if (!NetworkManager.Singleton.StartHost())
+                    throw new System.Exception("could not listen on port " + port);
                 SetStatus("Started as Host on port " + port);
             }
         }

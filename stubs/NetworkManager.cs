@@ -40,11 +40,18 @@ namespace Unity.Netcode
             Singleton = this;
         }
 
-        // The host is the server and client 0; a port in use throws.
+        // The host is the server and client 0; a port in use makes it return false.
         public bool StartHost()
         {
             listener = new TcpListener(IPAddress.Parse(Connection.Address), Connection.Port);
-            listener.Start();
+            try
+            {
+                listener.Start();
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
             IsListening = IsServer = IsClient = true;
             LocalClientId = 0;
             Accept(listener, SynchronizationContext.Current);
