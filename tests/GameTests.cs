@@ -40,9 +40,8 @@ public class GameTests
     [Fact]
     public void HostStartsWithAnOwnedPlayerAndItsInventory()
     {
-        var game = new Game();
-        Listen(game).Stop();
-        Assert.StartsWith($"Status: Started as Host on port {game.launcher.port}\n", game.Run("host"));
+        var game = Host();
+        Assert.StartsWith($"Status: Started as Host on port {game.launcher.port}\n", game.View());
         Assert.True(Player().IsOwner);
         Assert.Equal(0ul, Player().NetworkObject.OwnerClientId);
         Assert.NotNull(game.Manager);
