@@ -269,7 +269,7 @@ public class InventoryManager : MonoBehaviour
         // every slot.
         GameObject heldObj = Instantiate(Prefab, canvas.transform);
         RectTransform rt = heldObj.GetComponent<RectTransform>();
-        rt.sizeDelta = new Vector2(heldItemResolution, heldItemResolution); ;
+        rt.sizeDelta = new Vector2(heldItemResolution, heldItemResolution);
 
         InventoryItem newHeld = heldObj.GetComponent<InventoryItem>();
         newHeld.InitialiseItem(itemData, this);
@@ -313,7 +313,7 @@ public class InventoryManager : MonoBehaviour
         Canvas canvas = sourceSlot.GetComponentInParent<Canvas>();
         GameObject heldObj = Instantiate(Prefab, canvas.transform);
         RectTransform rt = heldObj.GetComponent<RectTransform>();
-        rt.sizeDelta = new Vector2(heldItemResolution, heldItemResolution); ;
+        rt.sizeDelta = new Vector2(heldItemResolution, heldItemResolution);
 
         InventoryItem newHeld = heldObj.GetComponent<InventoryItem>();
         newHeld.InitialiseItem(itemData, this);
