@@ -14,6 +14,6 @@ public class InventoryBackground : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        manager.DropItemHeldItem();
+        manager.DropHeldItem();
     }
 }

@@ -458,7 +458,7 @@ public class InventoryManager : MonoBehaviour
         return InventorySlots[selectedSlot].slotData;
     }
 
-    public void DropItemHeldItem()
+    public void DropHeldItem()
     {
         if (heldItem == null || owner == null)
             return;
