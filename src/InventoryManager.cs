@@ -423,8 +423,8 @@ public class InventoryManager : MonoBehaviour
     }
     private void Spawn(Item item, InventorySlot slot)
     {
-        GameObject newslot = Instantiate(Prefab, slot.transform);
-        InventoryItem inventoryItem = newslot.GetComponent<InventoryItem>();
+        GameObject itemObject = Instantiate(Prefab, slot.transform);
+        InventoryItem inventoryItem = itemObject.GetComponent<InventoryItem>();
         inventoryItem.InitialiseItem(item, this);
     }
 
