@@ -141,20 +141,19 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             return;
         }
 
-        var inventoryManager = this.InventoryManager;
-        if (inventoryManager == null || inventoryManager.InventorySlots == null)
+        if (InventoryManager == null || InventoryManager.InventorySlots == null)
         {
             Debug.LogWarning("InventoryManager or InventorySlots is null!");
             return;
         }
 
-        int slotIndex = Array.IndexOf(inventoryManager.InventorySlots, slot);
+        int slotIndex = Array.IndexOf(InventoryManager.InventorySlots, slot);
         if (slotIndex < 0)
         {
             Debug.LogWarning("Slot not found in InventorySlots array!");
             return;
         }
 
-        inventoryManager.ChangeSelectedSlot(slotIndex);
+        InventoryManager.ChangeSelectedSlot(slotIndex);
     }
 }
