@@ -1,6 +1,6 @@
 using Xunit;
 
-public class SlipTests
+public class InventorySlotTests
 {
     // A left-click pick-up placed elsewhere, and a drag, each leave their slot free for Add.
     [Theory]
