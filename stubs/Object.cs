@@ -52,7 +52,7 @@ namespace UnityEngine
         {
             if (original is GameObject gameObject)
             {
-                return (T)(Object)Clone(gameObject, null, gameObject.transform.localPosition);
+                return (T)(Object)Instantiate(gameObject, null);
             }
             return (T)original.Duplicate();
         }
