@@ -17,6 +17,11 @@ public class GameTests
         return listener;
     }
 
+    internal static bool ButtonsUsable(Game game)
+    {
+        return game.launcher.hostButton.interactable && game.launcher.clientButton.interactable;
+    }
+
     internal static Game Host()
     {
         var game = new Game();
@@ -190,6 +195,6 @@ public class GameTests
     {
         var game = new Game();
         Assert.StartsWith("Status: Please enter host IP!", game.Run("client"));
-        Assert.True(game.launcher.clientButton.interactable && game.launcher.hostButton.interactable);
+        Assert.True(ButtonsUsable(game));
     }
 }

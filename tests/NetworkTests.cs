@@ -7,11 +7,6 @@ using Object = UnityEngine.Object;
 
 public class NetworkTests
 {
-    private static bool ButtonsUsable(Game game)
-    {
-        return game.launcher.hostButton.interactable && game.launcher.clientButton.interactable;
-    }
-
     [Fact]
     public void ClientReachesAHostAndOwnsItsPlayer()
     {
@@ -50,7 +45,7 @@ public class NetworkTests
         game.Run("client 127.0.0.1");
         Assert.DoesNotContain("Failed", game.Run("wait 140"));
         Assert.StartsWith("Status: Failed to connect to host.\n", game.Run("wait 10"));
-        Assert.True(ButtonsUsable(game));
+        Assert.True(GameTests.ButtonsUsable(game));
         Assert.False(NetworkManager.Singleton.IsClient);
     }
 
@@ -60,7 +55,7 @@ public class NetworkTests
         var game = new Game();
         TcpListener other = GameTests.Listen(game);
         Assert.StartsWith("Status: Failed to start host: ", game.Run("host"));
-        Assert.True(ButtonsUsable(game));
+        Assert.True(GameTests.ButtonsUsable(game));
         other.Stop();
     }
 }
